@@ -50,7 +50,7 @@ public class CrabClaw : MonoBehaviour
         float dist = Vector3.Distance(localTarget, mStartPosition);
         // Targets within m_MaxLocalDistance pull fully; farther ones scale down, e.g. 2 units over
         // a max of 1 gives 1/2 of the way.
-        float percent = Mathf.Min(1f, dist / m_MaxLocalDistance);
+        float percent = Mathf.Min(1f, m_MaxLocalDistance / dist);
         return Vector3.Lerp(mStartPosition, localTarget, percent);
     }
 

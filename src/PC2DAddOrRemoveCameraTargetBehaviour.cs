@@ -4,6 +4,12 @@ using UnityEngine.Playables;
 using UnityEngine.Timeline;
 using Com.LuisPedroFonseca.ProCamera2D;
 
+public enum PC2DAddOrRemoveCameraTarget
+{
+	Add,
+	Remove
+}
+
 [Serializable]
 public class PC2DAddOrRemoveCameraTargetBehaviour : PlayableBehaviour 
 {

@@ -41,7 +41,7 @@ public class ShellPowerFan : ShellPower
             if (soundEffect == null)
             {
                 // Sound is created once and kept until the fan is destroyed.
-                soundEffect = Instantiate(AudioConfig.instance.EatSFXprefab);
+                soundEffect = Instantiate(AudioConfig.instance.FanSFXprefab);
             }
         }
     }

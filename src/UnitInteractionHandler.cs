@@ -119,9 +119,6 @@ public class UnitInteractionHandler : MonoBehaviour
                 if (interactable != null)
                 {
                     InteractionTargets.Add(interactable);
-                    // Stops at the first interactable found, so the target list holds at most one
-                    // entry.
-                    return;
                 }
             }
         }
