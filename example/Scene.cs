@@ -23,12 +23,12 @@ public static class Scene
     {
         foreach (var field in fields)
         {
-            Type type = target.GetType();
-            while (type.GetField(field.name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) == null)
+            FieldInfo info = null;
+            for (Type type = target.GetType(); info == null; type = type.BaseType)
             {
-                type = type.BaseType;
+                info = type.GetField(field.name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             }
-            type.GetField(field.name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, field.value);
+            info.SetValue(target, field.value);
         }
         return target;
     }
