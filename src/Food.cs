@@ -15,7 +15,7 @@ public class Food : MonoBehaviour, IInteractable
     private Stomach mTargetStomach;
     private Transform mTransform;
 
-    const float MOVE_TO_MOUTH_SPEED = 0.3f;
+    const float MOVE_TO_MOUTH_DURATION = 0.3f;
     const float REACHED_MOUTH_DISTANCE = .25f;
     const float EAT_TWEEN_LENGTH = 0.4f;
 
@@ -137,9 +137,8 @@ public class Food : MonoBehaviour, IInteractable
         doingCoroutine = true;
         float timePassed = 0;
         var startPos = transform.position;
-        // MOVE_TO_MOUTH_SPEED is a duration in seconds, not a speed: the lerp runs from 0 to 1
-        // over 0.3 s.
-        while (timePassed < MOVE_TO_MOUTH_SPEED)
+        // The lerp runs from 0 to 1 over 0.3 s.
+        while (timePassed < MOVE_TO_MOUTH_DURATION)
         {
             timePassed += Time.deltaTime;
             if (mTargetCrab != null)
@@ -147,7 +146,7 @@ public class Food : MonoBehaviour, IInteractable
                 // Drawn 20 orders above the mouth so the food appears in front of it while
                 // travelling.
                 GetComponentInChildren<SpriteRenderer>().sortingOrder = mTargetCrab.MouthSortOrder + 20;
-                transform.position = Vector3.Lerp(startPos, mTargetCrab.MouthTransform.position, (timePassed / MOVE_TO_MOUTH_SPEED));
+                transform.position = Vector3.Lerp(startPos, mTargetCrab.MouthTransform.position, (timePassed / MOVE_TO_MOUTH_DURATION));
                 if (Vector2.Distance(transform.position, mTargetCrab.MouthTransform.position) < REACHED_MOUTH_DISTANCE)
                 {
                     OnReachedMouth();
