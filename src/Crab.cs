@@ -161,16 +161,13 @@ public class Crab : MonoBehaviour, IInteractable
         // Size is read before components are disabled, and the eater is fed this value.
         float eatenValue = this.GetComponent<Size>().Value;
 
-        System.Type sRTypeObject = typeof( SpriteRenderer );
-        System.Type tTypeObject = typeof( Transform );
-
         // Every other behaviour on the crab and its children is disabled and its coroutines
         // stopped, so the crab stops acting while it is pulled in.
         MonoBehaviour[] components = this.GetComponentsInChildren<MonoBehaviour>( true );
         foreach( MonoBehaviour comp in components )
         {
-            if( ( comp.GetType() != sRTypeObject ) && 
-                ( comp.GetType() != tTypeObject ) && 
+            if( ( comp.GetType() != typeof( SpriteRenderer ) ) && 
+                ( comp.GetType() != typeof( Transform ) ) && 
                 comp != this )
             {
                 comp.enabled = false;
