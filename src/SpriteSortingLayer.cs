@@ -17,8 +17,8 @@ public class ParticleEffectOrder
     public ParticleSystem PS;
     public int InternalSortOrder;
 
-    public ParticleEffectOrder(ParticleSystem sr, int order) {
-        PS = sr;
+    public ParticleEffectOrder(ParticleSystem ps, int order) {
+        PS = ps;
         InternalSortOrder = order;
     }
 }
@@ -39,8 +39,8 @@ public class SpriteSortingLayer : MonoBehaviour {
         }
 
         var particleEffects = GetComponentsInChildren<ParticleSystem>(true);
-        foreach (var sr in particleEffects) {
-            mParticleOrder.Add(new ParticleEffectOrder(sr, sr.GetComponent<Renderer>().sortingOrder));
+        foreach (var ps in particleEffects) {
+            mParticleOrder.Add(new ParticleEffectOrder(ps, ps.GetComponent<Renderer>().sortingOrder));
         }
     }
 
@@ -66,8 +66,8 @@ public class SpriteSortingLayer : MonoBehaviour {
 
         // Child layers are pushed the parent's order; they skip their own pass because they have a
         // parent.
-        var childTransforms = GetComponentsInChildren<ChildSpriteSortingLayer>();
-        foreach (var child in childTransforms) {
+        var childLayers = GetComponentsInChildren<ChildSpriteSortingLayer>();
+        foreach (var child in childLayers) {
             if (child != this) {
                 child.HandleSortOrder(startingOrder);
             }
