@@ -12,7 +12,7 @@ public class PC2DAddOrRemoveCameraTargetMixerBehaviour : PlayableBehaviour
 		int inputCount = playable.GetInputCount ();
 
 		// Graph time in seconds, read from the root playable.
-		float currentNormalizedTime = (float)playable.GetGraph().GetRootPlayable (0).GetTime();
+		float currentGraphTime = (float)playable.GetGraph().GetRootPlayable (0).GetTime();
 
 		for(int i = 0; i < inputCount; i++)
 		{
@@ -23,7 +23,7 @@ public class PC2DAddOrRemoveCameraTargetMixerBehaviour : PlayableBehaviour
 			// Fires once, in play mode only, when playback crosses a clip's start between frames.
 			// A clip at time 0 fires on the first frame after 0. Scrubbing back before a start
 			// re-arms it.
-			if( Application.isPlaying && _currentTime <= pc2DAddOrRemoveCameraTargetBehaviourData.ClipStartTime && currentNormalizedTime > pc2DAddOrRemoveCameraTargetBehaviourData.ClipStartTime )
+			if( Application.isPlaying && _currentTime <= pc2DAddOrRemoveCameraTargetBehaviourData.ClipStartTime && currentGraphTime > pc2DAddOrRemoveCameraTargetBehaviourData.ClipStartTime )
 			{
 				if( pc2DAddOrRemoveCameraTargetBehaviourData.action == PC2DAddOrRemoveCameraTarget.Add )
 					ProCamera2D.Instance.AddCameraTarget( pc2DAddOrRemoveCameraTargetBehaviourData.cameraTarget, 1f, 1f, 0f, new Vector2() );
@@ -33,6 +33,6 @@ public class PC2DAddOrRemoveCameraTargetMixerBehaviour : PlayableBehaviour
 		}
 
 		// Kept for the next frame's crossing test.
-		_currentTime = currentNormalizedTime;
+		_currentTime = currentGraphTime;
     }
 }
