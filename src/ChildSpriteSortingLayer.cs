@@ -7,7 +7,7 @@ public class ChildSpriteSortingLayer : SpriteSortingLayer
 {
     protected override void LateUpdate()
     {
-        if (GetComponentInParent<SpriteSortingLayer>() == null)
+        if (transform.parent == null || transform.parent.GetComponentInParent<SpriteSortingLayer>() == null)
         {
             // Same formula as the parent: y of 1 gives (100 - 1) * 100 = 9900.
             int startingOrder = (int)((100f - transform.position.y) * 100f);

@@ -48,6 +48,7 @@ public class WorldTests : SceneTest
     {
         Crab crab = Scene.Crab(0, 1f, new Vector2(0f, 2f));
         Shell shell = Worn(crab, Scene.PlainShell(1, 1, new Vector2(1f, 2f)));
+        Shell loose = Scene.PlainShell(3, 3, new Vector2(5f, -1f));
         SpriteSortingLayer layer = crab.GetComponent<SpriteSortingLayer>();
         SpriteRenderer added = new GameObject("Added").AddComponent<SpriteRenderer>();
         layer.AddChildRenderer(added, 3);
@@ -56,6 +57,7 @@ public class WorldTests : SceneTest
         Assert.Equal(6 + 9800, crab.GetComponentInChildren<ParticleSystem>().GetComponent<Renderer>().sortingOrder);
         Assert.Equal(9800, shell.GetComponent<SpriteRenderer>().sortingOrder);
         Assert.Equal(3 + 9800, added.sortingOrder);
+        Assert.Equal(10100, loose.GetComponent<SpriteRenderer>().sortingOrder);
         layer.RemoveFromChildren(added);
         crab.transform.position = new Vector3(0f, 1f);
         Run(FrameTime);
