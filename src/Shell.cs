@@ -60,6 +60,8 @@ public class Shell : MonoBehaviour, IInteractable
     public void CancelInteraction(GameObject interactor)
     {
         mAttaching = false;
+        mGrabbing = false;
+        mCrab.Shell = null;
         mCrab = null;
         StopAllCoroutines();
     }
@@ -127,11 +129,13 @@ public class Shell : MonoBehaviour, IInteractable
             // Particles are unparented first so they outlive the shell's own destruction.
             mShatterParticles.transform.parent = null;
             mShatterParticles.gameObject.SetActive(true);
-            Destroy(mShatterParticles, 1f);
+            Destroy(mShatterParticles.gameObject, 1f);
         }        
         if (mCrab != null)
         {
             mCrab.Shell = null;
+            // Frees the crab when the shell breaks during the pickup.
+            mCrab.GetComponent<UnitInteractionHandler>().ClearInteraction(this);
         }
         mCrab = null;
         Destroy(gameObject);

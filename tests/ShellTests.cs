@@ -22,6 +22,23 @@ public class ShellTests : SceneTest
     }
 
     [Fact]
+    public void APickupCutShortLeavesCrabAndShellFree()
+    {
+        Crab crab = Scene.Crab(0, 1f, Vector2.zero);
+        Shell shell = Scene.PlainShell(1, 2, new Vector2(1f, 0f));
+        Run(0.06f);
+        crab.GetComponent<UnitInteractionHandler>().CancelInteraction();
+        Assert.Null(crab.Shell);
+        Worn(crab, shell);
+        Crab blue = Scene.Crab(1, 2f, new Vector2(0f, 4f));
+        Scene.PlainShell(2, 2, new Vector2(1f, 4f));
+        Run(0.06f);
+        blue.ApplyHit();
+        Food food = Scene.Food(1f, 1f, new Vector2(-1.6f, 4f));
+        RunUntil(() => food.FinishedEating);
+    }
+
+    [Fact]
     public void ShellIsTakenOnlyInItsSizeRangeAndOneAtATime()
     {
         Crab crab = Scene.Crab(0, 2f, Vector2.zero);
